@@ -7,10 +7,9 @@ using System.Text.RegularExpressions;
 namespace SwiftGen.Parsers {
   public class EnumParser : IParser {
     /// <summary>
-    /// The identifier class leaves out 0 and includes ']'; the opening brace may sit on the
-    /// declaration line.
+    /// The identifier class includes ']'; the opening brace may sit on the declaration line.
     /// </summary>
-    private readonly Regex _declarationRegEx = new Regex(@"^\s*(?<Declaration>(?-i)enum)\s*(?<Identifier>(?-i)[]a-zA-Z1-9]*)\s*(?<ScopeOpen>\{)?");
+    private readonly Regex _declarationRegEx = new Regex(@"^\s*(?<Declaration>(?-i)enum)\s*(?<Identifier>(?-i)[]a-zA-Z0-9]*)\s*(?<ScopeOpen>\{)?");
     private readonly Regex _singleLineScopeOpenRegEx = new Regex(@"\s*{\s*");
     /// <summary>
     /// Both name and value groups may match empty; a trailing "};" on a member line ends the enum.

@@ -59,6 +59,19 @@ namespace SwiftGen.Tests {
     }
 
     [Fact]
+    public void NamesAndFieldTypesMayHoldTheDigitZero() {
+      var output = Schema.Generate(("shape.bond", "enum Status10\n{\n    Ok,\n    Failed\n};\n" +
+        "struct Point0\n{\n    0: double X;\n};\n" +
+        "struct Shape\n{\n    0: Point0 Origin;\n    1: Status10 State;\n};\n"));
+      var swift = Schema.Read(output, "swift/Shape.swift");
+
+      Assert.Contains("public enum Status10:", Schema.Read(output, "swift/Status10.swift"));
+      Assert.Contains("public private(set) var origin = Point0()", swift);
+      Assert.Contains("public private(set) var state$ = Variable<Status10?>(nil)", swift);
+      Assert.Contains("@property Point0Dto* origin;", Schema.Read(output, "objc/ShapeDto.h"));
+    }
+
+    [Fact]
     public void FirstOfTwoSameNamedObjectsIsKept() {
       var output = Schema.Generate(("twice.bond",
         "struct Twin\n{\n    0: string First;\n};\nstruct Twin\n{\n    0: string Second;\n};\n"));
