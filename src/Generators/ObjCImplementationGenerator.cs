@@ -78,7 +78,7 @@ namespace SwiftGen.Generators
                     var required = field.IsNullable ? ".value()" : "";
                     var optional = field.IsOptional ? ".value()" : "";
 
-                    if (field.IsOptional && field.IsNullable)
+                    if (field.IsOptional)
                         sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier));
 
                     // The closing brace below is written when either flag is set. An opener must
@@ -180,18 +180,20 @@ namespace SwiftGen.Generators
                 }
                 else
                 {
-                    // Enums, strings, dates and the other primitives have no line for the
-                    // nullable-but-not-optional case. Such fields are silently skipped on read.
+                    // Enums, strings, dates and the other primitives get one line for each
+                    // combination of the optional and nullable flags, as reference types do.
                     if (field.IsEnum)
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithInt: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithInt: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithInt: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSNumber alloc] initWithInt: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "string" || field.RawTypeName == "guid")
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSString alloc] initWithUTF8String: castObj->{1}.value().value().c_str()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSString alloc] initWithUTF8String: castObj->{1}.value().c_str()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSString alloc] initWithUTF8String: castObj->{1}.value().c_str()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSString alloc] initWithUTF8String: castObj->{1}.c_str()];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "DateTime")
@@ -200,30 +202,35 @@ namespace SwiftGen.Generators
                         // timeIntervalSince1970, so the round trip uses the same unit.
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSDate alloc] initWithTimeIntervalSince1970: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSDate alloc] initWithTimeIntervalSince1970: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSDate alloc] initWithTimeIntervalSince1970: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSDate alloc] initWithTimeIntervalSince1970: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "bool")
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithBool: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithBool: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithBool: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSNumber alloc] initWithBool: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "double")
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithDouble: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithDouble: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithDouble: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSNumber alloc] initWithDouble: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "int16")
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithShort: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithShort: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithShort: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSNumber alloc] initWithShort: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                     else if (field.RawTypeName == "int64")
                     {
                         if (field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithLongLong: castObj->{1}.value().value()];", nullCheckedValuedAssignment, field.Identifier));
                         if (field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithLongLong: castObj->{1}.value()];", nullCheckedAssignment, field.Identifier));
+                        if (!field.IsOptional && field.IsNullable) sb.AppendLine(String.Format("    {0} [[NSNumber alloc] initWithLongLong: castObj->{1}.value()];", valuedAssignment, field.Identifier));
                         if (!field.IsOptional && !field.IsNullable) sb.AppendLine(String.Format("    self.{0} = [[NSNumber alloc] initWithLongLong: castObj->{1}];", field.DtoIdentifier, field.Identifier));
                     }
                 }
