@@ -21,10 +21,9 @@ namespace SwiftGen.Generators {
         sb.AppendLine($"  case {value.Identifier} = \"{value.Identifier}\"");
       }
       sb.AppendLine();
-      // These two lines use Append, not AppendLine, so the init signature and the switch header
-      // land on one output line.
-      sb.Append("  public init?(fromIntValue intValue: NSNumber) {");
-      sb.Append("    switch intValue {");
+      // The init signature and the switch header each stand on their own line.
+      sb.AppendLine("  public init?(fromIntValue intValue: NSNumber) {");
+      sb.AppendLine("    switch intValue {");
       // Integer values are list positions starting at 0, not the DefaultValue parsed from the
       // schema; reordering cases changes the numbers.
       var i = 0;

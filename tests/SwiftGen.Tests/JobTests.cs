@@ -65,10 +65,8 @@ struct Dog : Animal
 
       Assert.Contains("public enum Paint: String, IntBackedStringEnum {", swift);
       Assert.Contains("  case Red = \"Red\"\n  case Green = \"Green\"\n  case Blue = \"Blue\"\n", swift.Replace("\r", ""));
-      var fromInt = Schema.Between(swift, "init?(fromIntValue", "default: return nil");
-      Assert.Contains("case 0: self = .Red", fromInt);
-      Assert.Contains("case 1: self = .Green", fromInt);
-      Assert.Contains("case 2: self = .Blue", fromInt);
+      Assert.Contains("  public init?(fromIntValue intValue: NSNumber) {\n    switch intValue {\n" +
+        "    case 0: self = .Red\n    case 1: self = .Green\n    case 2: self = .Blue\n    default: return nil\n", swift.Replace("\r", ""));
       var toInt = Schema.Between(swift, "func intValue() -> Int", "\n  }").Replace("\r", "");
       Assert.Contains("case .Red:\n      return 0\n    case .Green:\n      return 1\n    case .Blue:\n      return 2", toInt);
     }
