@@ -1,4 +1,5 @@
 using System.Linq;
+using SwiftGen.Extensions;
 using Xunit;
 
 namespace SwiftGen.Tests {
@@ -14,7 +15,7 @@ namespace SwiftGen.Tests {
       var fromBond = ReadFromBond("struct Place\n{\n    0: string Street;\n};\n" +
         "struct Mover\n{\n    0: BaseItemCollection<Place> Moves = nothing;\n};\n", "MoverDto");
 
-      Assert.Contains("    if (!castObj->Moves.is_nothing()) {\n      self.moves = [[NSMutableArray alloc] init];", fromBond.Replace("\r", ""));
+      Assert.Contains("    if (!castObj->Moves.is_nothing()) {\n      self.moves = [[NSMutableArray alloc] init];", fromBond);
       Assert.Equal(fromBond.Count(c => c == '{'), fromBond.Count(c => c == '}'));
     }
 
@@ -27,7 +28,7 @@ namespace SwiftGen.Tests {
 
       Assert.Contains("if (castObj->Nick.hasvalue()) self.nick =  [[NSString alloc] initWithUTF8String: castObj->Nick.value().c_str()];", fromBond);
       foreach (var field in new[] { "Level", "Key", "Joined", "Active", "Score", "Age", "Points" })
-        Assert.Contains("if (castObj->" + field + ".hasvalue()) self." + char.ToLower(field[0]) + field.Substring(1) + " = ", fromBond);
+        Assert.Contains("if (castObj->" + field + ".hasvalue()) self." + field.ToCamelCase() + " = ", fromBond);
     }
   }
 }

@@ -64,10 +64,10 @@ struct Dog : Animal
       var swift = Schema.Read(output, "swift/Paint.swift");
 
       Assert.Contains("public enum Paint: String, IntBackedStringEnum {", swift);
-      Assert.Contains("  case Red = \"Red\"\n  case Green = \"Green\"\n  case Blue = \"Blue\"\n", swift.Replace("\r", ""));
+      Assert.Contains("  case Red = \"Red\"\n  case Green = \"Green\"\n  case Blue = \"Blue\"\n", swift);
       Assert.Contains("  public init?(fromIntValue intValue: NSNumber) {\n    switch intValue {\n" +
-        "    case 0: self = .Red\n    case 1: self = .Green\n    case 2: self = .Blue\n    default: return nil\n", swift.Replace("\r", ""));
-      var toInt = Schema.Between(swift, "func intValue() -> Int", "\n  }").Replace("\r", "");
+        "    case 0: self = .Red\n    case 1: self = .Green\n    case 2: self = .Blue\n    default: return nil\n", swift);
+      var toInt = Schema.Between(swift, "func intValue() -> Int", "\n  }");
       Assert.Contains("case .Red:\n      return 0\n    case .Green:\n      return 1\n    case .Blue:\n      return 2", toInt);
     }
 

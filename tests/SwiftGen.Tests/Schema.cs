@@ -20,8 +20,9 @@ namespace SwiftGen.Tests {
       return output;
     }
 
+    /// <summary>A written file, with line ends as "\n" whatever the platform writes.</summary>
     public static string Read(string output, string relativePath)
-      => File.ReadAllText(Path.Combine(output, relativePath));
+      => File.ReadAllText(Path.Combine(output, relativePath)).Replace("\r", "");
 
     /// <summary>The text between the first occurrence of start and the next occurrence of end.</summary>
     public static string Between(string text, string start, string end) {
