@@ -44,8 +44,8 @@ namespace SwiftGen {
       // All files feed one Lexer, so a type declared in any file can serve as another file's base
       // class; the first file to declare an identifier wins.
       foreach (var bondFileInfo in dirInfo.GetFiles("*.bond")) {
-        var fileStream = bondFileInfo.OpenRead();
-        var fileReader = new StreamReader(fileStream);
+        using var fileStream = bondFileInfo.OpenRead();
+        using var fileReader = new StreamReader(fileStream);
 
         while(!fileReader.EndOfStream) {
           lexer.ProcessLine(fileReader.ReadLine().Trim(), bondFileInfo.Name);

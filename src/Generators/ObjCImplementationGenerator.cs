@@ -36,6 +36,7 @@ namespace SwiftGen.Generators
             sb.AppendLine();
             sb.AppendLine("#import <Foundation/Foundation.h>");
             sb.AppendLine("#import \"CppBondSerializer.h\"");
+            sb.AppendLine("#import <memory>");
             sb.AppendLine(String.Format("#import <{0}>", reflectionInclude));
             sb.AppendLine(String.Format("#import <{0}.h>", identifier));
 
@@ -78,7 +79,10 @@ namespace SwiftGen.Generators
                     var required = field.IsNullable ? ".value()" : "";
                     var optional = field.IsOptional ? ".value()" : "";
 
-                    if (field.IsOptional)
+                    if (field.IsOptional && field.IsNullable)
+                        sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing() && castObj->{1}.value().hasvalue()) {{", field.Identifier, field.Identifier));
+
+                    if (field.IsOptional && !field.IsNullable)
                         sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier));
 
                     // The closing brace below is written when either flag is set. An opener must
@@ -101,14 +105,14 @@ namespace SwiftGen.Generators
                     continue;
                 }
 
-                // String arrays are always read through is_nothing and value(), whatever the
-                // optional flag says. The writer below likewise always uses set_value().
+                // String arrays are read through is_nothing and value() only when optional, as
+                // reference arrays are. The writer below likewise uses set_value() only then.
                 if (field.IsArray && field.SwiftType == "String")
                 {
                     // string collection
-                    sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier));
+                    sb.AppendLine(field.IsOptional ? String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier) : "    {");
                     sb.AppendLine(String.Format("      self.{0} = [[NSMutableArray alloc] init];", field.DtoIdentifier));
-                    sb.AppendLine(String.Format("      auto array = castObj->{0}.value();", field.Identifier));
+                    sb.AppendLine(String.Format("      auto array = castObj->{0}{1};", field.Identifier, field.IsOptional ? ".value()" : ""));
                     sb.AppendLine("      for (auto it = array.begin(); it != array.end(); ++it) {");
                     sb.AppendLine(String.Format("        [self.{0} addObject: [[NSString alloc] initWithCString: it->c_str() encoding: NSUTF8StringEncoding]];",
                                                     field.DtoIdentifier));
@@ -143,7 +147,7 @@ namespace SwiftGen.Generators
                 if (field.IsBonded && field.IsOptional && field.IsNullable)
                 {
                     // Nullable optional bonded struct.
-                    sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier));
+                    sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing() && castObj->{1}.value().hasvalue()) {{", field.Identifier, field.Identifier));
                     sb.AppendLine(String.Format("      auto newObj = castObj->{0}.value().value().Deserialize();", field.Identifier));
                     sb.AppendLine(String.Format("      self.{0} = [[{1} alloc] initWithBondObject: &newObj];",
                                                             field.DtoIdentifier, field.DtoType));
@@ -340,8 +344,7 @@ namespace SwiftGen.Generators
 
             sb.AppendLine("- (void*)toBondObject {");
             // The returned object is heap-allocated with new, and the caller owns it. Nested
-            // toBondObject results are dereferenced and copied, and the pointers are never freed
-            // here.
+            // toBondObject results are held by a unique_ptr, copied, and freed once copied.
             sb.AppendLine(String.Format("  ::{0}* obj = new {1}();", _source.Identifier, _source.Identifier));
 
             foreach (var field in _source.AllFields)
@@ -360,7 +363,7 @@ namespace SwiftGen.Generators
                         field.RawTypeName, field.DtoIdentifier, field.RawTypeName));
                     sb.AppendLine(String.Format("  {0} {{", field.GenerateDtoNullCheck()));
                     sb.AppendLine(String.Format("    for ({0}* item in self.{1}) {{", field.DtoType, field.DtoIdentifier));
-                    sb.AppendLine(String.Format("      auto bondObj = *(::{0}*)[item toBondObject];", field.SwiftType));
+                    sb.AppendLine(String.Format("      auto bondObj = *std::unique_ptr<::{0}>((::{1}*)[item toBondObject]);", field.SwiftType, field.SwiftType));
                     sb.AppendLine(String.Format("      {0}Collection.Collection.push_back(bondObj);", field.DtoIdentifier));
                     sb.AppendLine("    }");
                     sb.AppendLine("  }");
@@ -375,7 +378,7 @@ namespace SwiftGen.Generators
                 {
                     sb.AppendLine(String.Format("  {0} {{", field.GenerateDtoNullCheck()));
                     sb.AppendLine(String.Format("    for (id item in self.{0}) {{", field.DtoIdentifier));
-                    sb.AppendLine(String.Format("      obj->{0}.set_value().push_back([item cStringUsingEncoding: NSUTF8StringEncoding]);", field.Identifier));
+                    sb.AppendLine(String.Format("      obj->{0}{1}.push_back([item cStringUsingEncoding: NSUTF8StringEncoding]);", field.Identifier, field.IsOptional ? ".set_value()" : ""));
                     sb.AppendLine("    }");
                     sb.AppendLine("  }");
                     continue;
@@ -386,7 +389,7 @@ namespace SwiftGen.Generators
                     var optional = field.IsOptional ? ".set_value()" : "";
                     sb.AppendLine(String.Format("  {0} {{", field.GenerateDtoNullCheck()));
                     sb.AppendLine(String.Format("    for (id item in self.{0}) {{", field.DtoIdentifier));
-                    sb.AppendLine(String.Format("      obj->{0}{1}.push_back(*(::{2}*)[item toBondObject]);", field.Identifier, optional, field.RawTypeName));
+                    sb.AppendLine(String.Format("      obj->{0}{1}.push_back(*std::unique_ptr<::{2}>((::{3}*)[item toBondObject]));", field.Identifier, optional, field.RawTypeName, field.RawTypeName));
                     sb.AppendLine("    }");
                     sb.AppendLine("  }");
                     continue;
@@ -402,8 +405,8 @@ namespace SwiftGen.Generators
                 if (field.IsBonded && field.IsNullable)
                 {
                     sb.AppendLine(String.Format("  {0} {{", field.GenerateDtoNullCheck()));
-                    sb.AppendLine(String.Format("    auto bondedObj = CppBondSerializer<{0}>::getBondedObject(*(::{1}*)[self.{2} toBondObject]);", 
-                                        field.RawTypeName, field.RawTypeName, field.DtoIdentifier));
+                    sb.AppendLine(String.Format("    auto bondedObj = CppBondSerializer<{0}>::getBondedObject(*std::unique_ptr<::{1}>((::{2}*)[self.{3} toBondObject]));", 
+                                        field.RawTypeName, field.RawTypeName, field.RawTypeName, field.DtoIdentifier));
 
                     if (field.IsOptional) sb.AppendLine(String.Format("    obj->{0}.set_value().set(bondedObj);", field.Identifier));
                     if (!field.IsOptional) sb.AppendLine(String.Format("    obj->{0}.set(bondedObj);", field.Identifier));
@@ -418,7 +421,7 @@ namespace SwiftGen.Generators
                 if (field.IsReferenceType)
                 {
                     // Nested struct.
-                    sb.Append(GetToBondString(field, String.Format("*(::{0}*)[self.{1} toBondObject]", field.RawTypeName, field.DtoIdentifier)));
+                    sb.Append(GetToBondString(field, String.Format("*std::unique_ptr<::{0}>((::{1}*)[self.{2} toBondObject])", field.RawTypeName, field.RawTypeName, field.DtoIdentifier)));
                 }
                 else if (field.IsEnum)
                 {
@@ -457,11 +460,12 @@ namespace SwiftGen.Generators
             sb.AppendLine("}");
             sb.AppendLine();
 
-            // The object from toBondObject is dereferenced for serialization. The pointer is not
-            // released in this method.
+            // The object from toBondObject is dereferenced for serialization, then deleted.
             sb.AppendLine("-(const uint8_t*) toByteArray: (uint32_t*)resultLen {");
             sb.AppendLine(String.Format("  auto obj = (::{0}*)[self toBondObject];", _source.Identifier));
-            sb.AppendLine(String.Format("  return CppBondSerializer<::{0}>::serializeToByteArray(*obj, resultLen);", _source.Identifier));
+            sb.AppendLine(String.Format("  auto result = CppBondSerializer<::{0}>::serializeToByteArray(*obj, resultLen);", _source.Identifier));
+            sb.AppendLine("  delete obj;");
+            sb.AppendLine("  return result;");
             sb.AppendLine("}");
             sb.AppendLine();
             sb.AppendLine("@end");

@@ -105,8 +105,9 @@ namespace SwiftGen.Generators {
             // Set up container properties (reference-typed subordinate properties)
             foreach (var p in _source.AllFields.Where(obj => obj.IsContainer)) {
                 // Containers are created with self as owner before onNext, because onNext forwards
-                // into them.
-                builder.AppendLine(String.Format("    {0} = {1}(nil, owner: self)", p.SwiftIdentifier, p.SwiftType));
+                // into them. Each one wraps the parent DTO's nested DTO, which is set to it when nil.
+                builder.AppendLine(String.Format("    {0} = {1}(self.dto.{2}, owner: self)", p.SwiftIdentifier, p.SwiftType, p.DtoIdentifier));
+                builder.AppendLine(String.Format("    self.dto.{0} = {1}.dto", p.DtoIdentifier, p.SwiftIdentifier));
             }
 
             builder.AppendLine("");
@@ -178,7 +179,7 @@ namespace SwiftGen.Generators {
                         p.DtoType
                     ));
                 }
-                else if (p.IsArray) {
+                else if (p.IsArray && p.IsReferenceType) {
                     builder.AppendLine(String.Format(
                         "    {0}$.value = dto.{1} != nil ? dto.{2}.map {{ {3}($0 as? {4}, owner: self) }} : []", 
                         p.SwiftIdentifier,
@@ -188,11 +189,15 @@ namespace SwiftGen.Generators {
                         p.DtoType
                     ));
                 }
+                else if (p.IsArray) {
+                    // Plain values are copied as they are.
+                    builder.AppendLine(String.Format("    {0}$.value = dto.{1} as? [{2}] ?? []", p.SwiftIdentifier, p.DtoIdentifier, p.SwiftType));
+                }
                 else if (p.IsContainer) {
-                    // A nil nested DTO replaces the container with a new empty instance, which has
-                    // no owner.
+                    // A nil nested DTO replaces the container with a new empty instance, owned by
+                    // self, whose DTO becomes the nested DTO of self.dto.
                     builder.AppendLine(String.Format(
-                        "    if (dto.{0} != nil) {{ {1}.onNext(dto.{2}) }} else {{ {3} = {4}() }}",
+                        "    if (dto.{0} != nil) {{ {1}.onNext(dto.{2}) }} else {{ {3} = {4}(nil, owner: self); self.dto.{0} = {3}.dto }}",
                         p.DtoIdentifier,
                         p.SwiftIdentifier,
                         p.DtoIdentifier,

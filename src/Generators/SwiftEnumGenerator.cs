@@ -24,10 +24,11 @@ namespace SwiftGen.Generators {
       // The init signature and the switch header each stand on their own line.
       sb.AppendLine("  public init?(fromIntValue intValue: NSNumber) {");
       sb.AppendLine("    switch intValue {");
-      // Integer values are list positions starting at 0, not the DefaultValue parsed from the
-      // schema; reordering cases changes the numbers.
+      // A member takes the value the schema declares for it, else the one after the previous
+      // member's, starting at 0.
       var i = 0;
       foreach (var value in _source.Values) {
+        if (!string.IsNullOrEmpty(value.DefaultValue)) i = int.Parse(value.DefaultValue);
         sb.AppendLine($"    case {i++}: self = .{value.Identifier}");
       }
       sb.AppendLine("    default: return nil");
@@ -44,6 +45,7 @@ namespace SwiftGen.Generators {
       // init(fromIntValue:).
       var j = 0;
       foreach (var value in _source.Values) {
+        if (!string.IsNullOrEmpty(value.DefaultValue)) j = int.Parse(value.DefaultValue);
         sb.AppendLine($"    case .{value.Identifier}:");
         sb.AppendLine($"      return {j++}");
       }

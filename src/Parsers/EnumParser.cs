@@ -7,14 +7,15 @@ using System.Text.RegularExpressions;
 namespace SwiftGen.Parsers {
   public class EnumParser : IParser {
     /// <summary>
-    /// The identifier class includes ']'; the opening brace may sit on the declaration line.
+    /// The identifier class includes ']' and '_'; the opening brace may sit on the declaration line.
     /// </summary>
-    private readonly Regex _declarationRegEx = new Regex(@"^\s*(?<Declaration>(?-i)enum)\s*(?<Identifier>(?-i)[]a-zA-Z0-9]*)\s*(?<ScopeOpen>\{)?");
+    private readonly Regex _declarationRegEx = new Regex(@"^\s*(?<Declaration>(?-i)enum)\s*(?<Identifier>(?-i)[]a-zA-Z0-9_]*)\s*(?<ScopeOpen>\{)?");
     private readonly Regex _singleLineScopeOpenRegEx = new Regex(@"\s*{\s*");
     /// <summary>
-    /// Both name and value groups may match empty; a trailing "};" on a member line ends the enum.
+    /// The name must not be empty, the value group may match empty and takes a leading '-'; a
+    /// trailing "};" on a member line ends the enum.
     /// </summary>
-    private readonly Regex _enumMemberRegEx = new Regex(@"^\s*(?<Identifier>(?-i)[a-zA-Z0-9_]*)\s*=?\s*(?<Value>[0-9]*)\s*(?<CloseScope>}\s*;\s*)?");
+    private readonly Regex _enumMemberRegEx = new Regex(@"^\s*(?<Identifier>(?-i)[a-zA-Z0-9_]+)\s*=?\s*(?<Value>-?[0-9]*)\s*(?<CloseScope>}\s*;\s*)?");
     private readonly Regex _singleLineScopeCloseRegEx = new Regex(@"^\s*}\s*;?\s*$");
     [DebuggerBrowsable (DebuggerBrowsableState.Never)]
     private ParserStatus _status = ParserStatus.AwaitingDeclaration;
@@ -77,8 +78,7 @@ namespace SwiftGen.Parsers {
 
     private void FindValue(string input) {
       var matches = _enumMemberRegEx.Matches(input);
-      // The Identifier group always succeeds, even empty, so any line here, including a comma-only
-      // line, adds a member.
+      // A line that does not start with a name, such as a comment or a lone comma, adds no member.
       if(matches.Count == 1 && matches[0].Groups["Identifier"].Success) {
         var value = new EnumValue() {
           Identifier = matches[0].Groups["Identifier"].Value

@@ -17,8 +17,8 @@ namespace SwiftGen.Parsers {
     /// Field lines must end in ';'. The type class has no comma, so multi-argument types don't
     /// match.
     /// </summary>
-    private readonly Regex _fieldDefinitionRegEx = new Regex(@"^\s*[0-9]*:\s*(?<IsOptional>(?-i)optional)?\s*(?<FieldType>[a-zA-Z0-9<>]*)\s*(?<Identifier>[a-zA-Z0-9]*)\s*=?\s*(?<DefaultValue>[a-zA-Z0-9]*)?(;$)");
-    private readonly Regex _nullableTypeRegEx = new Regex(@"^nullable<(?<InnerType>[a-zA-Z0-9<>]*)>$");
+    private readonly Regex _fieldDefinitionRegEx = new Regex(@"^\s*[0-9]*:\s*(?<IsOptional>(?-i)optional)?\s*(?<FieldType>[a-zA-Z0-9_<>]*)\s*(?<Identifier>[a-zA-Z0-9]*)\s*=?\s*(?<DefaultValue>[a-zA-Z0-9]*)?(;$)");
+    private readonly Regex _nullableTypeRegEx = new Regex(@"^nullable<(?<InnerType>[a-zA-Z0-9_<>]*)>$");
     private readonly Regex _bondedTypeRegEx = new Regex(@"^bonded<(?<InnerType>[a-zA-Z0-9<>]*)>$");
     private readonly Regex _collectionWrapperRegEx = new Regex(@"BaseItemCollection<(?<InnerType>[a-zA-Z0-9]*)>");
     private readonly Regex _vectorRegex = new Regex(@"^vector<(?<InnerType>[a-zA-Z]*)>$");

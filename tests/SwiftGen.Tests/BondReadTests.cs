@@ -20,6 +20,16 @@ namespace SwiftGen.Tests {
     }
 
     [Fact]
+    public void OptionalNullableWrappersAreCheckedForAValueBeforeUnwrapping() {
+      var fromBond = ReadFromBond("struct Place\n{\n    0: string Street;\n};\n" +
+        "struct Trip\n{\n    0: nullable<BaseItemCollection<Place>> Stops = nothing;\n    1: nullable<bonded<Place>> End = nothing;\n};\n", "TripDto");
+
+      Assert.Contains("    if (!castObj->Stops.is_nothing() && castObj->Stops.value().hasvalue()) {\n      self.stops = ", fromBond);
+      Assert.Contains("    if (!castObj->End.is_nothing() && castObj->End.value().hasvalue()) {\n      auto newObj = ", fromBond);
+      Assert.Equal(fromBond.Count(c => c == '{'), fromBond.Count(c => c == '}'));
+    }
+
+    [Fact]
     public void NullableFieldsAreReadWhenTheyHoldAValue() {
       var fromBond = ReadFromBond("enum Rank\n{\n    Low,\n    High\n};\n" +
         "struct Member\n{\n    0: nullable<string> Nick;\n    1: nullable<Rank> Level;\n    2: nullable<guid> Key;\n" +

@@ -55,12 +55,15 @@ struct Dog : Animal
       Assert.Contains("tag$.value = dto.tag", onNext);
       Assert.Contains("age$.value = dto.age != nil ? dto.age.longLongValue : nil", onNext);
       Assert.Contains("temper$.value = Mood(fromStringValue: dto.temperStringValue)", onNext);
-      Assert.Contains("if (dto.toy != nil) { toy.onNext(dto.toy) } else { toy = Bone() }", onNext);
+      Assert.Contains("tricks$.value = dto.tricks as? [String] ?? []", onNext);
+      Assert.Contains("if (dto.toy != nil) { toy.onNext(dto.toy) } else { toy = Bone(nil, owner: self); self.dto.toy = toy.dto }", onNext);
+      Assert.Contains("    toy = Bone(self.dto.toy, owner: self)\n    self.dto.toy = toy.dto\n", swift);
     }
 
     [Fact]
     public void EnumBecomesSwiftEnumWithIntegerMapping() {
-      var output = Schema.Generate(("paint.bond", "enum Paint\n{\n    Red,\n    Green,\n    Blue\n};\n"));
+      var output = Schema.Generate(("paint.bond", "enum Paint\n{\n    Red,\n    Green,\n    Blue\n};\n"),
+        ("size.bond", "enum Size\n{\n    Small = 3,\n    Medium,\n    Unknown = -1\n};\n"));
       var swift = Schema.Read(output, "swift/Paint.swift");
 
       Assert.Contains("public enum Paint: String, IntBackedStringEnum {", swift);
@@ -69,6 +72,10 @@ struct Dog : Animal
         "    case 0: self = .Red\n    case 1: self = .Green\n    case 2: self = .Blue\n    default: return nil\n", swift);
       var toInt = Schema.Between(swift, "func intValue() -> Int", "\n  }");
       Assert.Contains("case .Red:\n      return 0\n    case .Green:\n      return 1\n    case .Blue:\n      return 2", toInt);
+
+      var size = Schema.Read(output, "swift/Size.swift");
+      Assert.Contains("    case 3: self = .Small\n    case 4: self = .Medium\n    case -1: self = .Unknown\n", size);
+      Assert.Contains("case .Small:\n      return 3\n    case .Medium:\n      return 4\n    case .Unknown:\n      return -1", size);
     }
 
     [Fact]
@@ -99,6 +106,10 @@ struct Dog : Animal
         Assert.Contains("@\"" + field + "\"", fromJson);
         Assert.Contains("obj->" + field, toBond);
       }
+      Assert.Contains("    {\n      self.tricks = [[NSMutableArray alloc] init];\n      auto array = castObj->Tricks;\n", fromBond);
+      Assert.Contains("obj->Tricks.push_back(", toBond);
+      Assert.Contains("obj->Toy = *std::unique_ptr<::Bone>((::Bone*)[self.toy toBondObject]);", toBond);
+      Assert.Contains("delete obj;", Schema.Between(mm, "toByteArray:", "@end"));
     }
 
     [Fact]

@@ -50,6 +50,8 @@ namespace SwiftGen.Tests {
       var parser = new EnumParser();
       Assert.False(parser.ParseLine("enum Flavor {"));
       Assert.False(parser.ParseLine("Sweet,"));
+      Assert.False(parser.ParseLine("// the sour one"));
+      Assert.False(parser.ParseLine(","));
       Assert.True(parser.ParseLine("Sour };"));
 
       var parsed = (BondEnum)parser.Result;
@@ -59,11 +61,15 @@ namespace SwiftGen.Tests {
     }
 
     [Fact]
-    public void NamesAndFieldTypesMayHoldTheDigitZero() {
+    public void NamesAndFieldTypesMayHoldTheDigitZeroAndEnumNamesAnUnderscore() {
       var output = Schema.Generate(("shape.bond", "enum Status10\n{\n    Ok,\n    Failed\n};\n" +
+        "enum Fill_Kind\n{\n    Solid\n};\n" +
         "struct Point0\n{\n    0: double X;\n};\n" +
-        "struct Shape\n{\n    0: Point0 Origin;\n    1: Status10 State;\n};\n"));
+        "struct Shape\n{\n    0: Point0 Origin;\n    1: Status10 State;\n    2: nullable<Fill_Kind> Fill;\n};\n"));
       var swift = Schema.Read(output, "swift/Shape.swift");
+
+      Assert.Contains("public enum Fill_Kind:", Schema.Read(output, "swift/Fill_Kind.swift"));
+      Assert.Contains("public private(set) var fill$ = Variable<Fill_Kind?>(nil)", swift);
 
       Assert.Contains("public enum Status10:", Schema.Read(output, "swift/Status10.swift"));
       Assert.Contains("public private(set) var origin = Point0()", swift);
