@@ -77,8 +77,7 @@ namespace SwiftGen.Generators {
                 builder.AppendLine();
                 builder.AppendLine("#endif");
 
-            var result = builder.ToString();
-            return result;
+            return builder.ToString();
         }
     }
 }

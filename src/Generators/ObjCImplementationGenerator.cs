@@ -470,8 +470,7 @@ namespace SwiftGen.Generators
             sb.AppendLine();
             sb.AppendLine("@end");
 
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         /// <summary>

@@ -59,10 +59,9 @@ namespace SwiftGen.Generators {
             // Convenience properties to get/set values of the inner item.
             builder.AppendLine("  // MARK: - Convenience Properties - TODO: Remove after RX refactor is complete");
             foreach (var p in _source.AllFields.Where(obj => !obj.IsContainer)) {
-                var isArray = p.IsArray;
                 // Arrays and base-item collections get a non-optional array type, everything else
                 // an optional, so the getter can hand back the Variable value unchanged.
-                var typeName = !isArray 
+                var typeName = !p.IsArray 
                                     ? (!p.IsBaseItemCollection 
                                         ? String.Format("{0}?", p.SwiftType) 
                                         : String.Format("[{0}]", p.SwiftType)) 
@@ -268,9 +267,7 @@ namespace SwiftGen.Generators {
             builder.AppendLine("  }");
             builder.AppendLine("}");
 
-            var result = builder.ToString();
-
-            return result;
+            return builder.ToString();
         }
     }
 }
