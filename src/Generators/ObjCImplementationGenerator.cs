@@ -1,6 +1,5 @@
 using SwiftGen.BondArtifacts;
 using SwiftGen.Generators.ObjectiveC;
-using SwiftGen.Parsers;
 using System;
 using System.Linq;
 using System.Text;
@@ -76,7 +75,7 @@ namespace SwiftGen.Generators
                 // order before calling Deserialize.
                 if (field.IsBaseItemCollection)
                 {
-                    var required = field.IsNullable ? ".value()" : "";
+                    var nullable = field.IsNullable ? ".value()" : "";
                     var optional = field.IsOptional ? ".value()" : "";
 
                     if (field.IsOptional && field.IsNullable)
@@ -93,7 +92,7 @@ namespace SwiftGen.Generators
 
                     sb.AppendLine(String.Format("      self.{0} = [[NSMutableArray alloc] init];", field.DtoIdentifier));
                     sb.AppendLine(String.Format("      auto {0}Collection = castObj->{1}{2}{3}.Deserialize().Collection;",
-                        field.DtoIdentifier, field.Identifier, optional, required));
+                        field.DtoIdentifier, field.Identifier, optional, nullable));
                     sb.AppendLine(String.Format("      for (auto it = {0}Collection.begin(); it != {1}Collection.end(); it++) {{",
                         field.DtoIdentifier, field.DtoIdentifier));
                     sb.AppendLine(String.Format("        [self.{0} addObject: [[{1}Dto alloc] initWithBondObject: &(*it)]];", field.DtoIdentifier, field.SwiftType));
