@@ -60,9 +60,6 @@ namespace SwiftGen.Parsers {
       // tried as a declaration.
       if(matches.Count == 1 && matches[0].Groups["Identifier"].Success) {
         ((BondEnum)Result).Identifier = matches[0].Groups["Identifier"].Value;
-        if (((BondEnum)Result).Identifier == "ReactionSignificance") {
-          Debug.Write("hi");
-        }
         Status = ParserStatus.AwaitingScopeOpen;
         if(matches[0].Groups["ScopeOpen"].Success) {
           Status = ParserStatus.CollectingValues;
