@@ -3,7 +3,7 @@ using SwiftGen.BondArtifacts;
 namespace SwiftGen.Parsers
 {
     /// <summary>
-    /// Receives a schema one line at a time. ParseLine tells whether the line was accepted.
+    /// Receives a schema one line at a time. ParseLine tells whether the artifact is complete.
     /// </summary>
     internal interface IParser
     {
