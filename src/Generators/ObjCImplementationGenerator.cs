@@ -79,7 +79,7 @@ namespace SwiftGen.Generators
                     var optional = field.IsOptional ? ".value()" : "";
 
                     if (field.IsOptional && field.IsNullable)
-                        sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing() && castObj->{1}.value().hasvalue()) {{", field.Identifier, field.Identifier));
+                        sb.AppendLine(String.Format("    {0}", GetSafeBondBlock(field, "{")));
 
                     if (field.IsOptional && !field.IsNullable)
                         sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing()) {{", field.Identifier));
@@ -146,7 +146,7 @@ namespace SwiftGen.Generators
                 if (field.IsBonded && field.IsOptional && field.IsNullable)
                 {
                     // Nullable optional bonded struct.
-                    sb.AppendLine(String.Format("    if (!castObj->{0}.is_nothing() && castObj->{1}.value().hasvalue()) {{", field.Identifier, field.Identifier));
+                    sb.AppendLine(String.Format("    {0}", GetSafeBondBlock(field, "{")));
                     sb.AppendLine(String.Format("      auto newObj = castObj->{0}.value().value().Deserialize();", field.Identifier));
                     sb.AppendLine(String.Format("      self.{0} = [[{1} alloc] initWithBondObject: &newObj];",
                                                             field.DtoIdentifier, field.DtoType));
